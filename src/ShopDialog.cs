@@ -103,6 +103,7 @@ public class ShopDialog : MonoBehaviour {
         if (!watchVideo)
         {
             AdmobController.instance.RequestInterstitial(true, false);
+            AdmobController.instance.videoInterstitial.AdLoaded -= VideoInterstitialLoaded;
             AdmobController.instance.videoInterstitial.AdLoaded += VideoInterstitialLoaded;
         }
     }
