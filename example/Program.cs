@@ -60,12 +60,15 @@ public static class Program
 		}
 	}
 
-	// A public method of a component on the named object, as a scene's event would call it.
+	// What only a purchase or a spent hint may start.
+	private static readonly string[] PAID = { "ChangeToPremium", "StartHintMode", "ShowHintDialog", "OnYesClick" };
+
+	// A public method of a component on the named object, as a scene's event would call it, but for PAID ones.
 	private static void Call(string[] words)
 	{
 		GameObject go = Host.Find(words[0]);
 		string[] args = words.Skip(2).ToArray();
-		foreach (Component component in go == null || words.Length < 2 ? new Component[0] : go.GetComponents<Component>())
+		foreach (Component component in go == null || words.Length < 2 || PAID.Contains(words[1]) ? new Component[0] : go.GetComponents<Component>())
 		{
 			MethodInfo method = component.GetType().GetMethods().FirstOrDefault(m => m.Name == words[1] && m.GetParameters().Length == args.Length);
 			if (method != null)

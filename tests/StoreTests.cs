@@ -73,6 +73,8 @@ public class StoreTests
 		WorldItem world11 = FindWorld(11);
 		Assert.False(world11.premiumTag.gameObject.activeSelf);
 		Assert.True(world11.lockImage.gameObject.activeSelf);
+		Click("World 11");
+		Assert.False(UI.upgradePremium.gameObject.activeSelf);
 		Click("Replay");
 		Debug.log.Clear();
 		Keys("ruurrur");
