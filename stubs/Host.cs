@@ -295,7 +295,7 @@ namespace UnityEngine
 				}
 				object wait = c.routine.Current;
 				bool ready = wait is WaitForEndOfFrame ? endOfFrame
-					: !endOfFrame && (wait is WaitForSeconds ? time >= c.until - 1e-6 : wait is Coroutine inner ? inner.done : c.frame < frame);
+					: !endOfFrame && (wait is WaitForSeconds ? time >= c.until - 1e-6 : c.frame < frame);
 				if (ready)
 				{
 					Advance(c);

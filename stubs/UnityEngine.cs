@@ -177,7 +177,6 @@ namespace UnityEngine
 	public static class Time
 	{
 		public static float deltaTime { get { return Host.deltaTime; } }
-		public static float time { get { return (float)Host.time; } }
 		public static float realtimeSinceStartup { get { return (float)Host.time; } }
 	}
 

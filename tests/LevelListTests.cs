@@ -6,11 +6,6 @@ using static Play;
 
 public class LevelListTests
 {
-	private static List<T> Items<T>() where T : Component
-	{
-		return Host.Children(Object("Content")).Select(go => go.GetComponent<T>()).Where(item => item != null).ToList();
-	}
-
 	private static LevelItem LevelItem(string level) { return Items<LevelItem>().Single(item => item.data.level == level); }
 
 	[Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -59,4 +60,10 @@ public static class Play
 	public static bool Logged(string text) { return Debug.log.Any(line => line.Contains(text)); }
 
 	public static GameObject Object(string name) { return Host.Find(name); }
+
+	// The world or level items of the level list.
+	public static List<T> Items<T>() where T : Component
+	{
+		return Host.Children(Object("Content")).Select(go => go.GetComponent<T>()).Where(item => item != null).ToList();
+	}
 }

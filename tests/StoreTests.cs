@@ -70,7 +70,7 @@ public class StoreTests
 		Host.Run(3);
 		Assert.False(UI.upgradePremium.gameObject.activeSelf);
 		Assert.False(UI.levelComplete.premiumBtn.activeSelf);
-		WorldItem world11 = FindWorld(11);
+		WorldItem world11 = Items<WorldItem>()[10];
 		Assert.False(world11.premiumTag.gameObject.activeSelf);
 		Assert.True(world11.lockImage.gameObject.activeSelf);
 		Click("World 11");
@@ -81,18 +81,6 @@ public class StoreTests
 		Assert.False(Logged("[ads] banner shown"));
 		Start(false);
 		Assert.True(Progress.IsPremium());
-	}
-
-	private static WorldItem FindWorld(int id)
-	{
-		foreach (GameObject go in Host.Children(Object("Content")))
-		{
-			if (go.GetComponent<WorldItem>() != null && go.GetComponent<WorldItem>().data.id == id)
-			{
-				return go.GetComponent<WorldItem>();
-			}
-		}
-		return null;
 	}
 
 	[Fact]
