@@ -35,11 +35,11 @@ public class ShopDialog : MonoBehaviour {
 	}	
 	public void OnButtonClick(int index)
 	{
-		// items stays null until Unibill reports initialised, so a click before then throws.
-		if (index < items.Length)
+		if (index < VALUES.Length)
 		{
 			if (Unibiller.Initialised)
 			 {
+				items = Unibiller.AllPurchasableItems;
 				Unibiller.initiatePurchase(items[index+1], string.Empty);
 			}
 			else  
@@ -50,6 +50,7 @@ public class ShopDialog : MonoBehaviour {
 	}
 	private void onPurchased(PurchaseEvent e)
 	{
+        items = Unibiller.AllPurchasableItems;
         // Offset by one to match the index shift used in OnButtonClick.
         int no = Array.IndexOf(items,e.PurchasedItem)-1;
         if (no >= 0 && no < VALUES.Length)
@@ -74,7 +75,7 @@ public class ShopDialog : MonoBehaviour {
 	{
         watchVideoCLock.duration = WATCH_VIDEO_DURATION;
         watchVideoCLock.action = ACTION_WATCH_ADS;
-        // Handler is added on every show, so repeated opens register it several times.
+        watchVideoCLock.onClockComplete -= UpdateUIClock;
         watchVideoCLock.onClockComplete += UpdateUIClock;
         watchVideoCLock.ShowClockText();
         UpdateUIClock();

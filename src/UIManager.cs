@@ -409,7 +409,9 @@ public class UIManager : MonoBehaviour
         yield return new WaitForEndOfFrame();
 
         string destination = Path.Combine(Application.persistentDataPath, "MagicBloxorz.png");
+        File.Delete(destination);
         Application.CaptureScreenshot("MagicBloxorz.png");        
+        while (!File.Exists(destination)) yield return null;
 
         // Uses Android intent classes, so this branch only works on Android builds outside the
         // editor.
@@ -424,7 +426,7 @@ public class UIManager : MonoBehaviour
             intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_STREAM"), uriObject);
             intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_TEXT"), "Let's play with me: https://play.google.com/store/apps/details?id=com.examplestudio.bloxorz");
             intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_SUBJECT"), "Magic Bloxorz");
-            intentObject.Call<AndroidJavaObject>("setType", "image/jpeg");
+            intentObject.Call<AndroidJavaObject>("setType", "image/png");
 
             AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
             AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");

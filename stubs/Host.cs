@@ -20,6 +20,7 @@ namespace UnityEngine
 		internal static bool loading;
 		private static int frame;
 		private static List<Coroutine> coroutines = new List<Coroutine>();
+		internal static List<Action> frameEnds = new List<Action>();
 		private static Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 
 		internal static double time { get { return frame * (double)deltaTime; } }
@@ -52,6 +53,7 @@ namespace UnityEngine
 				Destroy(go);
 			}
 			coroutines.Clear();
+			frameEnds.Clear();
 			key = null;
 			quitRequested = false;
 		}
@@ -84,6 +86,11 @@ namespace UnityEngine
 				}
 			}
 			Step(false);
+			foreach (Action action in frameEnds.ToArray())
+			{
+				action();
+				frameEnds.Remove(action);
+			}
 			Step(true);
 			key = null;
 		}

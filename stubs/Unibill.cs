@@ -20,9 +20,32 @@ public static class Unibiller
 	public static bool Initialised { get; private set; }
 	public static PurchasableItem[] AllPurchasableItems { get; private set; }
 	public static event Action<PurchaseEvent> onPurchaseComplete;
+	private static bool offline, asked;
+
+	// For tests only: while offline the store does not answer; an Initialise asked for then completes when the
+	// connection is back.
+	public static bool Offline
+	{
+		get { return offline; }
+		set
+		{
+			offline = value;
+			if (!offline && asked)
+			{
+				Initialise();
+			}
+		}
+	}
 
 	public static void Initialise()
 	{
+		asked = offline;
+		if (offline)
+		{
+			Initialised = false;
+			Debug.Log("[billing] store not reachable");
+			return;
+		}
 		AllPurchasableItems = Resources.Load<TextAsset>("unibillInventory").text.Split('\n')
 			.Select(line => line.Trim()).Where(line => line.Length > 0).Select(id => new PurchasableItem { Id = id }).ToArray();
 		Initialised = true;

@@ -284,7 +284,6 @@ namespace UnityEngine
 		public static void SetString(string key, string value)
 		{
 			Values[key] = value;
-			Directory.CreateDirectory(Application.persistentDataPath);
 			File.WriteAllText(FileName, JsonSerializer.Serialize(values));
 		}
 	}
@@ -293,18 +292,22 @@ namespace UnityEngine
 	{
 		public const string DATA_PATH_VARIABLE = "UNITY_PERSISTENT_DATA_PATH";
 		public static bool isEditor { get { return false; } }
+		// The folder is there before the game runs.
 		public static string persistentDataPath
 		{
-			get { return Environment.GetEnvironmentVariable(DATA_PATH_VARIABLE) ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "BlockPuzzle"); }
+			get { return Directory.CreateDirectory(Environment.GetEnvironmentVariable(DATA_PATH_VARIABLE) ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "BlockPuzzle")).FullName; }
 		}
 		public static void Quit() { Host.quitRequested = true; }
 		public static void OpenURL(string url) { Debug.Log("[url] " + url); }
-		// No renderer: the file is a blank placeholder.
+		// No renderer: the file, a blank placeholder, is written at a later frame's end, as the engine writes it.
 		public static void CaptureScreenshot(string filename)
 		{
-			Directory.CreateDirectory(persistentDataPath);
-			File.WriteAllBytes(Path.Combine(persistentDataPath, filename), new byte[0]);
-			Debug.Log("[screenshot] " + Path.Combine(persistentDataPath, filename));
+			string path = Path.Combine(persistentDataPath, filename);
+			Host.frameEnds.Add(() =>
+			{
+				File.WriteAllBytes(path, new byte[0]);
+				Debug.Log("[screenshot] " + path);
+			});
 		}
 	}
 

@@ -1,3 +1,4 @@
+using System.Linq;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -21,6 +22,22 @@ public class StoreTests
 		Assert.Equal(31, Progress.HintBalance);
 		Assert.True(Progress.IsPremium());
 		Assert.Equal("Your purchase is successful", Toast.instance.message.text);
+	}
+
+	[Fact]
+	public void AStoreReadyOnlyAfterTheShopOpenedStillSellsAndPays()
+	{
+		Unibiller.Offline = true;
+		Level("w1l1");
+		UI.ShowShopDialog();
+		Host.Run(Program.SETTLE);
+		Click("Buy1");
+		Assert.Equal("Check your internet connection and try again", Toast.instance.message.text);
+		Unibiller.Offline = false;
+		Click("Buy1");
+		Assert.True(Logged("purchase of hints_3 asked: unpaid"));
+		Unibiller.CompletePurchase(Unibiller.AllPurchasableItems[1]);
+		Assert.Equal(6, Progress.HintBalance);
 	}
 
 	[Fact]
@@ -92,7 +109,10 @@ public class StoreTests
 		Assert.True(Logged("[analytics] Google Analytics / Visit page / Facebook"));
 		Keys("ruurrur");
 		Click("Share");
+		Click("Share");
 		Assert.True(File.Exists(Debug.log.Find(line => line.StartsWith("[screenshot] ")).Substring("[screenshot] ".Length)));
+		// Each intent goes out after its own screenshot is written.
+		Assert.Equal("sasa", string.Concat(Debug.log.Where(line => line.StartsWith("[screenshot] ") || line.StartsWith("[android] ")).Select(line => line[1])));
 		Assert.True(Logged("[android] startActivity android.content.Intent {setAction(ACTION_SEND)"));
 		Assert.True(Logged("putExtra(EXTRA_TEXT, Let's play with me"));
 	}
