@@ -65,7 +65,7 @@ public class CreateScrollList : MonoBehaviour {
 					worldItem.lockImage.gameObject.SetActive(true);
 				}
 			} 
-			worldItemList.Add(worldItem.GetComponent<WorldItem>());
+			worldItemList.Add(worldItem);
 			for (int j = 0; j < GameProgess.Instance.ListWorld[i].TotalLevel; ++j) {
 				// itemList was built in the same world and level order as this loop, so a single
 				// running index walks it across all worlds.
@@ -96,7 +96,7 @@ public class CreateScrollList : MonoBehaviour {
 				}
 				tmp.transform.SetParent(contentPanel);
 				tmp.transform.localScale = Vector3.one;
-				levelItemList.Add(tmp.GetComponent<LevelItem>());
+				levelItemList.Add(levelItem);
 			}
 		}
 	}

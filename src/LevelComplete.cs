@@ -15,7 +15,7 @@ public class LevelComplete : MonoBehaviour {
         designMove.text = "Design Moves " + design.ToString();
 		// Three stars within 120% of the design count, two within 150%, else one; e.g. design 10
 		// gives 3 stars up to 12 moves and 2 up to 15.
-		int starNumber=(int)(current<=design*1.2f?3:(current<=design*1.5f?2:1));
+		int starNumber=current<=design*1.2f?3:(current<=design*1.5f?2:1);
 		float s=0.5f;
 		for(int i=0;i<starNumber;i++)
 		{

@@ -143,8 +143,7 @@ public class MapManager
     /// </summary>
     public string GetSwitchTypeIsOn(int stand, Vector3 pos)
     {
-		string p=string.Empty;
-        p=IsOnCellType("h",stand,pos,2);
+		string p=IsOnCellType("h",stand,pos,2);
 		if(!p.Equals(string.Empty))
 			return p;
 		p=IsOnCellType("hc",stand,pos,2);

@@ -84,8 +84,6 @@ public class UIManager : MonoBehaviour
     public void UpdateStep(int step)
     {
         lblStep.text = step + "";
-        Vector3 angle = imgStep.rectTransform.rotation.eulerAngles;
-        angle.z -= 90;
 
         if (!rotating)
         {
@@ -326,11 +324,7 @@ public class UIManager : MonoBehaviour
                 }
             case 3:
                 {
-                    string url = null;
-                    url = "https://play.google.com/store/apps/developer?id=ExampleStudio";
-
-                    if (url != null)
-                        Application.OpenURL(url);
+                    Application.OpenURL("https://play.google.com/store/apps/developer?id=ExampleStudio");
                     GoogleAnalyticsV3.instance.LogEvent("Google Analytics", "Visit page", "My store", 0);
                     break;
                 }
