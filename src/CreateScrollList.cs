@@ -19,19 +19,19 @@ public class CreateScrollList : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		itemList = new List<Item>();
-		foreach (World item in GameProgess.Instance.ListWorld) {
-			for (int i = 0; i < item.TotalLevel; ++i) {
-				Item tmp = new Item();
-				tmp.level = "w" + item.id + "l" + (i + 1);
-				if (i < item.ListStep.Count) {
-					tmp.step = item.ListStep[i];
+		foreach (World world in GameProgess.Instance.ListWorld) {
+			for (int i = 0; i < world.TotalLevel; ++i) {
+				Item item = new Item();
+				item.level = "w" + world.id + "l" + (i + 1);
+				if (i < world.ListStep.Count) {
+					item.step = world.ListStep[i];
 				} else {
-					tmp.step = 0;
+					item.step = 0;
 				}
 				// A level is unlocked when MaxUnlockedLevel is at least as large as it, so
 				// GetLargerLevel returns MaxUnlockedLevel unchanged.
-				tmp.isLock = !GameProgess.GetLargerLevel(tmp.level, GameProgess.Instance.MaxUnlockedLevel).Equals(GameProgess.Instance.MaxUnlockedLevel);
-				itemList.Add(tmp);
+				item.isLock = !GameProgess.GetLargerLevel(item.level, GameProgess.Instance.MaxUnlockedLevel).Equals(GameProgess.Instance.MaxUnlockedLevel);
+				itemList.Add(item);
 			}
 		}
 		levelItemList = new List<LevelItem>();
